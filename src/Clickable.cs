@@ -1,0 +1,14 @@
+/*
+ * An empty component with no fields or behaviour.
+ */
+using UnityEngine;
+
+public class Clickable : MonoBehaviour
+{
+	
+	public Clickable()
+	{
+		
+	}
+	
+}

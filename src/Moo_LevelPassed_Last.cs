@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Moo_LevelPassed_Last : MooMenu {
+	
+
+	public static void show(){
+		
+		MooManager.show("moo_levelpassed_last");
+	}
+	
+	public override void safeUpdate(){
+		
+	}
+	
+	public override void buttonPressed(string inString){
+		base.buttonPressed(inString);
+	}
+}
