@@ -145,9 +145,9 @@ public class MooClick : MonoBehaviour
                 int numNow = Input.touches.Length;
                 foreach (Touch t in Input.touches)
                 {
-                    Ray ray = MooCam.cam.ScreenPointToRay(t.position);
+                    Ray touchRay = MooCam.cam.ScreenPointToRay(t.position);
 
-                    if (Physics.Raycast(ray, out hitInfo, castDist))
+                    if (Physics.Raycast(touchRay, out hitInfo, castDist))
                     {
                         if (hitInfo.collider == myTexture)
                         {
