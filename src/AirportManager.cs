@@ -68,7 +68,34 @@ public class AirportManager : MonoBehaviour {
 	}
 	
 	public static void init() {
-		
+		airports.Clear();
+		airplanes.Clear();
+		upgrades.Clear();
+
+		// Airports 0-2 are owned from the start; the rest open new routes
+		new Airport(0, "Harbour Field", 0, 0, "Your home field by the harbour.");
+		new Airport(1, "Riverside", 0, 0, "A busy strip beside the river.");
+		new Airport(2, "Lakeside", 0, 0, "A quiet field on the lake shore.");
+		new Airport(3, "Hilltop", 15000, 10, "A high runway above the town.");
+		new Airport(4, "Island Field", 30000, 20, "Flights out over the sea.");
+		new Airport(5, "Valley Airport", 75000, 30, "A long approach down the valley.");
+		new Airport(6, "Metro International", 150000, 40, "The big city hub.");
+		new Airport(7, "Coastal Airport", 300000, 50, "The far end of the map.");
+
+		// In the order of airplaneString
+		new Airplane(0, "Business Jet", 0, 0, "A small jet for a handful of passengers.");
+		new Airplane(1, "Regional Jet", 25000, 15, "Four quiet engines for short hops.");
+		new Airplane(2, "Classic Airliner", 120000, 30, "The old workhorse of the long routes.");
+		new Airplane(3, "Narrow-body Airliner", 400000, 45, "A modern airliner for busy routes.");
+		new Airplane(4, "Jumbo Jet", 1000000, 60, "Two decks and room for everyone.");
+
+		// In-flight entertainment
+		new Upgrade(0, "Magazines", 0, 5, "Something to read on the way.");
+		new Upgrade(1, "Headphones", 12000, 10, "Music and radio at every seat.");
+		new Upgrade(2, "Overhead Screens", 40000, 20, "Films on screens above the aisle.");
+		new Upgrade(3, "Seat-back Screens", 100000, 30, "A screen for every passenger.");
+		new Upgrade(4, "On-board Wi-Fi", 250000, 45, "Passengers stay online all flight.");
+		new Upgrade(5, "Games Consoles", 500000, 60, "Games at every seat.");
 	}
 	
 	public static float distanceBetweenAirports(int inFirstIndex, int inSecondIndex) {

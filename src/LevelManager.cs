@@ -143,6 +143,7 @@ public class LevelManager : MonoBehaviour
 
         CameraFollow2D.self.menumode = false;
         Persistent.toastTimer = 1;
+        numPlays++;
         GoogleAnalytics.LogEvent("Num Plays: " + numPlays);
         playing = true;
         loading = false;

@@ -195,7 +195,7 @@ namespace UnityEngine {
 			var go = o as GameObject;
 			if (go != null) {
 				foreach (Transform ch in go.transform.children.ToArray()) DestroyNow(ch.gameObject);
-				foreach (Component c in go.components.ToArray()) DestroyNow(c);
+				foreach (Component c in go.components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				go.transform.destroyed = true;
 				go.transform.SetParentKeepLocal(null);
 				go.destroyed = true;
