@@ -71,8 +71,8 @@ public class LevelManager : MonoBehaviour
         }
         set
         {
-            _numplays_cache = -1;
             PlayerPrefs.SetInt("numPlays", numPlays + 1);
+            _numplays_cache = -1;
             PlayerPrefs.Save();
         }
     }
