@@ -204,7 +204,8 @@ public static class Program {
 	static string Buttons(GameObject root) {
 		return string.Join(" ", Active(root).Select(g => g.GetComponent<MooButton>()).Where(b => b != null).Select(b => "[" + b.myString
 			+ (b is MooCheckBox ? (((MooCheckBox)b).myState ? " on" : " off") : "")
-			+ (b is MooUpgradeButton && ((MooUpgradeButton)b).myText ? " " + Plain(((MooUpgradeButton)b).myText.text) : "") + "]"));
+			+ (b is MooUpgradeButton && ((MooUpgradeButton)b).myText ? " " + Plain(((MooUpgradeButton)b).myText.text) : "")
+			+ (b is MooAdvertButton && b.renderer.material.mainTexture ? " ad " + b.renderer.material.mainTexture.name.Split('=').Last() : "") + "]"));
 	}
 
 	public static void Show() {

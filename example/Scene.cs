@@ -98,7 +98,8 @@ public static class Scene {
 	static T Menu<T>(GameObject parent, string name, params string[] buttons) where T : MooMenu {
 		var go = Obj(name, parent);
 		foreach (string b in buttons) Button<MooButton>(go, b.TrimStart('*'), b.StartsWith("*"));
-		go.SetActive(false);
+		// menus are active at load, as MooMenu expects: Start runs (the shop numbers its buttons),
+		// then each one not popped up by MooManager hides itself in its first Update
 		return go.AddComponent<T>();
 	}
 
@@ -166,6 +167,7 @@ public static class Scene {
 
 		var p = Obj("Persistent").AddComponent<Persistent>();
 		p.gameObject.AddComponent<MoreGamesLink>();
+		p.gameObject.AddComponent<PoolManager>();   // its Update hands back what PoolManager.unMake queues
 
 		// cameras
 		var main = Obj("Main Camera", null, 0, 3, -10);

@@ -52,6 +52,7 @@ public class MooAdvertButton : MooButton
             }
             return;
         }
+        if (Persistent.disableIAS) return;
 
         if (IAS_Manager.Instance == null || (isBackScreen && IAS_Manager.Instance.Backscreen_IASReady == false) || (!isBackScreen && IAS_Manager.Instance.Main_IASReady == false))
         {

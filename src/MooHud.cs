@@ -45,7 +45,7 @@ public class MooHud : MonoBehaviour
     {
         if (self != null)
         {
-            self.topText.text = "";
+            setText("");
             ControlHandler.hideControls((defaultMode == true));
             hide(self.radar_quad);
             hide(self.velo_quad);

@@ -71,7 +71,7 @@ public class MooMenu : MonoBehaviour {
 			lastTweenie.tween(start * 100, end * 100, scaleCallback, false, scaleSpeed); 
 			
 		}else{
-			transform.localScale = new Vector3(1f,1f,1f);
+			transform.localScale = new Vector3(end,end,1f);
 		}
 	}
 	

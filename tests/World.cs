@@ -45,6 +45,7 @@ public static class World {
 		Moo_PauseMenu.inPauseMenu = false;
 		Persistent.undoHintPause();
 		Time.timeScale = 1;
+		MooManager.clearEverything();
 		Moo_Intro.show();
 		Do("frames 40");
 		Host.TakeRecords();

@@ -1,8 +1,10 @@
 /*
  * Stand-in for the AdMob ad plug-in. AdmobAd keeps the state of one banner and one interstitial
  * for the host to print; a load succeeds at once with a blank ad and raises the matching
- * AdmobAdAgent "receive" event, showing raises OnAdShown, and a shown interstitial is dismissed
- * straight away (OnDismissScreenInterstitial). No network, nothing drawn.
+ * AdmobAdAgent "receive" event, showing (or a banner load not hidden) raises OnAdShown, and a
+ * shown interstitial is dismissed straight away (OnDismissScreenInterstitial). The host may make
+ * loads fail (failLoads, the error text) or wait until it delivers them (holdLoads, Deliver).
+ * No network, nothing drawn.
  */
 using System;
 
@@ -39,14 +41,35 @@ public class AdmobAd {
 	public bool interstitialVisible;
 	public int interstitialsShown;
 
+	/// <summary>Set by the host: loads fail with this error; held loads wait for Deliver.</summary>
+	public static string failLoads;
+	public static bool holdLoads;
+	static Action held;
+
+	public static void Deliver() {
+		Action a = held;
+		held = null;
+		if (a != null) a();
+	}
+
+	static void load(Action done, Action<string> failed) {
+		Action a = () => { if (!string.IsNullOrEmpty(failLoads)) failed(failLoads); else done(); };
+		if (holdLoads) held += a; else a();
+	}
+
 	public void LoadBannerAd(BannerAdType inType, AdLayout inLayout, bool hideOnLoad) {
 		bannerType = inType;
 		bannerLayout = inLayout;
 		bannerOffsetX = 0;
 		bannerOffsetY = 0;
-		bannerLoaded = true;
-		bannerVisible = !hideOnLoad;
-		AdmobAdAgent.RaiseReceiveAd();
+		bannerLoaded = false;
+		bannerVisible = false;
+		load(() => {
+			bannerLoaded = true;
+			bannerVisible = !hideOnLoad;
+			AdmobAdAgent.RaiseReceiveAd();
+			if (bannerVisible) AdmobAdAgent.RaiseAdShown();
+		}, AdmobAdAgent.RaiseFailedToReceiveAd);
 	}
 
 	public void ShowBannerAd() {
@@ -76,8 +99,10 @@ public class AdmobAd {
 	}
 
 	public void LoadInterstitialAd(bool hideOnLoad) {
-		interstitialLoaded = true;
-		AdmobAdAgent.RaiseReceiveAdInterstitial();
+		load(() => {
+			interstitialLoaded = true;
+			AdmobAdAgent.RaiseReceiveAdInterstitial();
+		}, AdmobAdAgent.RaiseFailedToReceiveAdInterstitial);
 	}
 
 	public void ShowInterstitialAd() {
@@ -116,6 +141,18 @@ public static class AdmobAdAgent {
 	internal static void RaiseReceiveAdInterstitial() {
 		if (OnReceiveAdInterstitial != null) {
 			OnReceiveAdInterstitial();
+		}
+	}
+
+	internal static void RaiseFailedToReceiveAd(string err) {
+		if (OnFailedToReceiveAd != null) {
+			OnFailedToReceiveAd(err);
+		}
+	}
+
+	internal static void RaiseFailedToReceiveAdInterstitial(string err) {
+		if (OnFailedToReceiveAdInterstitial != null) {
+			OnFailedToReceiveAdInterstitial(err);
 		}
 	}
 
