@@ -50,8 +50,8 @@ namespace UnityEngine {
 
 	public class Rigidbody : Component {
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic;
+		public float mass = 1;
+		public bool isKinematic;
 		public RigidbodyInterpolation interpolation;
 		public RigidbodyConstraints constraints;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -76,7 +76,6 @@ namespace UnityEngine {
 		public Vector3 size = Vector3.one;
 		Material _material;
 		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Bounds bounds {
 			get {
 				TextMesh tm = GetComponent<TextMesh>();
@@ -84,7 +83,7 @@ namespace UnityEngine {
 				string[] lines = (tm.text ?? "").Split('\n');
 				int longest = 0;
 				foreach (string l in lines) longest = Math.Max(longest, l.Length);
-				return Engine.WorldBox(transform, Vector3.zero, new Vector3(longest * 0.5f * tm.characterSize, lines.Length * tm.characterSize, 0));
+				return Engine.WorldBox(transform, Vector3.zero, new Vector3(longest * 0.5f, lines.Length, 0));
 			}
 		}
 	}
@@ -94,17 +93,15 @@ namespace UnityEngine {
 		public float lengthScale = 2;
 		public Rect[] uvTiles;
 	}
-	public class MeshFilter : Component { public Mesh sharedMesh, mesh; }
+	public class MeshFilter : Component { public Mesh sharedMesh; }
 
 	public class TextMesh : Component {
 		public string text = "";
-		public float characterSize = 1;
-		public Color color = Color.white;
 	}
 
 	public class Camera : Behaviour {
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float orthographicSize = 5, fieldOfView = 60, depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main {
@@ -151,7 +148,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool playOnAwake = true, loop, mute;
+		public bool playOnAwake = true;
 		public AudioRolloffMode rolloffMode;
 		public bool isPlaying { get; private set; }
 		internal override void EngineAwake() { if (playOnAwake && clip != null && enabled) Play(); }
@@ -159,15 +156,12 @@ namespace UnityEngine {
 			isPlaying = clip != null;
 			if (clip != null) Host.soundsPlayed.Add(clip.name);
 		}
-		public void PlayOneShot(AudioClip c) { if (c != null) Host.soundsPlayed.Add(c.name); }
 		public void Stop() { isPlaying = false; }
 	}
 
 	public class GUIElement : Behaviour { }
 	public class GUITexture : GUIElement {
 		public Rect pixelInset;
-		public Texture texture;
-		public Color color = Color.gray;
 		public bool HitTest(Vector3 p) {
 			Vector3 pos = transform.position, s = transform.localScale;
 			float w = Screen.width, h = Screen.height;
@@ -182,21 +176,19 @@ namespace UnityEngine {
 	}
 
 	public class ParticleEmitter : Component {
-		public bool enabled = true, emit = true;
-		public float minEmission = 10, maxEmission = 10, minSize = 1, maxSize = 1;
+		public bool enabled = true;
+		public float minEmission = 10, maxEmission = 10;
 		public Vector3 worldVelocity, localVelocity;
 		public Particle[] particles = new Particle[0];
-		public int particleCount { get { return particles.Length; } }
 		public void Emit(int count) {
 			var l = new List<Particle>(particles);
 			for (int i = 0; i < count; i++)
-				l.Add(new Particle { position = transform.position, velocity = worldVelocity + transform.rotation * localVelocity, size = Random.Range(minSize, maxSize), energy = 1 });
+				l.Add(new Particle { position = transform.position, velocity = worldVelocity + transform.rotation * localVelocity, size = 1, energy = 1 });
 			particles = l.ToArray();
 		}
-		public void ClearParticles() { particles = new Particle[0]; }
 	}
 
-	public class ParticleAnimator : Component { public float sizeGrow; public bool autodestruct; }
+	public class ParticleAnimator : Component { public float sizeGrow; }
 
 	public class Material : Object {
 		public Color color = Color.white;

@@ -108,10 +108,6 @@ namespace UnityEngine {
 			foreach (Component c in components) if (!c.destroyed && c is T) l.Add(c as T);
 			return l.ToArray();
 		}
-		public T GetComponentInChildren<T>() where T : class {
-			foreach (GameObject g in Engine.Subtree(this)) { T c = g.GetComponent<T>(); if (c != null) return c; }
-			return null;
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string typeName) {
@@ -167,7 +163,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : class { return _go.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : class { return _go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return _go.GetComponentInChildren<T>(); }
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _go.SendMessage(method, value, options); }
 		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool got = false;
@@ -209,9 +204,6 @@ namespace UnityEngine {
 			Engine.coroutines.Add(c);
 			Engine.Step(c);
 			return c;
-		}
-		public void StopAllCoroutines() {
-			foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;
 		}
 	}
 

@@ -71,14 +71,13 @@ namespace UnityEngine {
 			RigidbodyConstraints k = rb.constraints;
 			if (rb.isKinematic || (k & RigidbodyConstraints.FreezeAll) == RigidbodyConstraints.FreezeAll) return;
 			Vector3 v = rb.velocity;
-			if (rb.useGravity) v.y -= 9.81f * dt;
-			v *= Mathf.Max(0, 1 - rb.drag * dt);
+			v.y -= 9.81f * dt;
 			if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 			if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
 			if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 			Transform t = rb.transform;
 			t.position += v * dt;
-			Vector3 w = rb.angularVelocity * Mathf.Max(0, 1 - rb.angularDrag * dt);
+			Vector3 w = rb.angularVelocity;
 			if ((k & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) w = Vector3.zero;
 			if (w.sqrMagnitude > 0) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * t.rotation;
 			rb.angularVelocity = w;

@@ -31,9 +31,6 @@ namespace UnityEngine {
 		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 local = localPosition + _localRotation * Vector3.Scale(localScale, p);
@@ -56,9 +53,6 @@ namespace UnityEngine {
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 lossyScale {
-			get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
-		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 
@@ -74,11 +68,5 @@ namespace UnityEngine {
 			if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 		public void Rotate(Vector3 euler) { _localRotation = _localRotation * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 d) { position += rotation * d; }
-		public Transform Find(string n) {
-			foreach (Transform c in children) if (c.name == n) return c;
-			return null;
-		}
 	}
 }
