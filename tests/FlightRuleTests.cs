@@ -159,4 +159,12 @@ public class FlightRuleTests {
 			Assert.Equal(outY, TiltQuat.self.yPos, 3);
 		} finally { TiltQuat.self.m_smoothLerp = true; Host.acceleration = Vector3.zero; }
 	}
+
+	[Theory]
+	[InlineData(190f, -170f)]
+	[InlineData(-190f, 170f)]
+	[InlineData(725f, 5f)]
+	public void HeadingDifferencesWrapIntoHalfATurn(float angle, float wrapped) {
+		Assert.Equal(wrapped, Bezier.fixAngle(angle), 3);
+	}
 }
