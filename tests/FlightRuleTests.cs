@@ -36,13 +36,13 @@ public class FlightRuleTests {
 	public void HoopsCountInOrderAndASkippedOneIsFlagged() {
 		Fly();
 		PutAt("PlaneHoop:0");
-		World.Do("frames 12");
+		World.Do("frames 40");   // the HUD count is refreshed on every 10th frame that has a fixed step
 		Assert.Equal(1, LoopScript.currentId);
 		Assert.Equal(1, LoopScript.numCollected);
 		Assert.False(LoopScript.missed_one_hoop);
 		Assert.Equal("Waypoints " + TT.blue("1") + "/6", MooHud.self.topText.text);
 		PutAt("PlaneHoop:2");
-		World.Do("frames 25");
+		World.Do("frames 40");
 		Assert.True(LoopScript.missed_one_hoop);
 		Assert.Equal(3, LoopScript.currentId);
 		Assert.Equal(1, LoopScript.numCollected);
