@@ -32,7 +32,7 @@ public static class Program {
 
 		string line;
 		while (!Host.quitRequested && (line = Console.ReadLine()) != null) {
-			string[] a = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
+			string[] a = Words(line);
 			if (a.Length == 0 || a[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			try {
@@ -52,6 +52,11 @@ public static class Program {
 		Scene.Register();
 		Prefabs.Register();
 		Host.LoadScene(0);
+	}
+
+	/// <summary>A command line's words; a quoted argument is one word.</summary>
+	public static string[] Words(string line) {
+		return Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
 	}
 
 	/// <summary>One command, split into words; false for quit.</summary>

@@ -4,6 +4,7 @@
  * a new player starts with airports 0-2, airplane 0, upgrade 0 and STARTING_CASH.
  */
 using UnityEngine;
+using System.Collections.Generic;
 
 public static class UpgradeManager {
 
@@ -48,24 +49,18 @@ public static class UpgradeManager {
 	/// </summary>
 	public static int pricePerCustomer {
 		get {
-			int ret = 0;
-			foreach (Airport a in AirportManager.airports) {
-				if (a.unlocked) {
-					ret += a.hike;
-				}
-			}
-			foreach (Airplane a in AirportManager.airplanes) {
-				if (a.unlocked) {
-					ret += a.hike;
-				}
-			}
-			foreach (Upgrade u in AirportManager.upgrades) {
-				if (u.unlocked) {
-					ret += u.hike;
-				}
-			}
-			return ret;
+			return ownedHikes(AirportManager.airports) + ownedHikes(AirportManager.airplanes) + ownedHikes(AirportManager.upgrades);
 		}
+	}
+
+	private static int ownedHikes(IEnumerable<Upgradeable> inItems) {
+		int ret = 0;
+		foreach (Upgradeable u in inItems) {
+			if (u.unlocked) {
+				ret += u.hike;
+			}
+		}
+		return ret;
 	}
 
 	/// <summary>

@@ -5,8 +5,6 @@
  */
 using System;
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -22,7 +20,7 @@ public static class World {
 		Console.SetOut(output);
 		try {
 			foreach (string line in commands.Split('\n')) {
-				string[] a = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
+				string[] a = Example.Program.Words(line);
 				if (a.Length > 0) Example.Program.Run(a);
 			}
 		} finally { Console.SetOut(was); }

@@ -95,10 +95,7 @@ namespace UnityEngine {
 			components.Add(c);
 		}
 
-		public T GetComponent<T>() where T : class {
-			foreach (Component c in components) if (!c.destroyed && c is T) return c as T;
-			return null;
-		}
+		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
 		public Component GetComponent(Type t) {
 			foreach (Component c in components) if (!c.destroyed && t.IsInstanceOfType(c)) return c;
 			return null;
