@@ -221,6 +221,9 @@ public static class Program {
 			string texts = Texts(menu.gameObject), buttons = Buttons(menu.gameObject);
 			if (texts != "") say("texts: " + texts);
 			if (buttons != "") say("buttons: " + buttons);
+			string ias = string.Join(" ", Active(menu.gameObject).Where(g => g.GetComponent<IAS_Handler>() && g.renderer.material.mainTexture)
+				.Select(g => g.name + " ad " + g.renderer.material.mainTexture.name.Split('=').Last()));
+			if (ias != "") say("cross-promotion: " + ias);
 		}
 		if (Moo_VSelect.isShowing && Moo_VSelect.currentPlane) say("preview: " + Moo_VSelect.currentPlane.name);
 		if (MooHud.self && MooHud.self.topText.gameObject.activeInHierarchy && Plain(MooHud.self.topText.text) != "")

@@ -257,7 +257,7 @@ public static class Scene {
 		var intro = Menu<Moo_Intro>(mgr, "moo_intro", "play", "shop", "moregames", "*morecash", "*lesscash", "*reseteverything");
 		intro.topBanner = true;
 		Button<MooAdvertButton>(intro.gameObject, "advert").name = "adholder";
-		Obj("ias_banner", intro.gameObject).AddComponent<IAS_Handler>().bannerID = 2;
+		Mesh(Obj("ias_banner", intro.gameObject)).gameObject.AddComponent<IAS_Handler>().bannerID = 2;
 		Text(intro.gameObject, "tip", 0, 8, "Tip: fly through every waypoint for a bonus").gameObject.AddComponent<NumPlaysConditional>();
 		Obj("info_box", intro.gameObject, 0, 4).AddComponent<ScaledConnector>().findObject = "infopoint";
 		Fill(intro);

@@ -130,7 +130,6 @@ public class AdHandler
         if (willAdvertShow) {
 
             lastWasTop = top;
-            lastWasBig = false;
 
             hasLoadedOne = true;
 
@@ -161,6 +160,7 @@ public class AdHandler
 					AdmobAd.Instance().LoadBannerAd(AdmobAd.BannerAdType.Standard, AdmobAd.AdLayout.BottomCenter, !doShow);
                 }
             }
+            lastWasBig = false;
             
             adShouldShow = doShow;
             if (doShow) {

@@ -568,7 +568,7 @@ public class ControlHandler : MonoBehaviour
 					}
 					else
 					{
-						throttleDown = false;
+						throttleDown = true;
 					}
 					throttleAmount = 1;
 				}

@@ -33,9 +33,9 @@ public class DeleteTestStuff : MonoBehaviour
 
 			LevelManager.RegisterLevelDidLoad();
 
-			if (LevelManager.currentLevelID > -1)
+			if (LevelManager.currentLevelID > 0)
 			{
-                if (LevelManager.currentLevelID < Motorcycle_Controller.timeArray.Length)
+                if (LevelManager.currentLevelID <= Motorcycle_Controller.timeArray.Length)
 				{
 					Motorcycle_Controller.timeAllowed = Motorcycle_Controller.timeArray[(LevelManager.currentLevelID - 1)];
 

@@ -116,6 +116,8 @@ public class FastGrass : MonoBehaviour
 
 	private void Reset()
 	{
+		_renderer = GetComponent<ParticleRenderer>();
+		_particles = particleEmitter.particles;
 		updateOffsets();
 	}
 

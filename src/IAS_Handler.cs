@@ -30,6 +30,11 @@ public class IAS_Handler : MonoBehaviour {
 		Texture adtexture = IAS_Manager.Instance.GetAdTexture(bannerID, backscreen_ad);
 
 		if (adtexture != null) {
+			if (isGUITexture) {
+				guiTexture.texture = adtexture;
+			} else {
+				renderer.material.mainTexture = adtexture;
+			}
 			textureSet = true;
 		}
 	}

@@ -169,7 +169,7 @@ public class LoopScript : MonoBehaviour
 				SoundHandler.playClip(SoundHandler.self.clip_pop, true, 1);
 				
 				deactivateMe();
-				currentId = id+1;
+				currentId = Mathf.Max(currentId, id+1);
 				
 				if (wasCurrent) 
 				{

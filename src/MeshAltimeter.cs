@@ -30,7 +30,7 @@ public class MeshAltimeter : MonoBehaviour
 			{
 				float alt = Motorcycle_Controller.altitude;
 				alt *= -4;
-				if (alt > 300) alt = 300;
+				if (alt < -300) alt = -300;
 				needleHolder.transform.localEulerAngles = new Vector3(0, 0, alt);
 				
 			}

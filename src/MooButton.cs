@@ -65,7 +65,7 @@ public class MooButton : MonoBehaviour
             {
                 if (go.transform.parent != null)
                 {
-                    sendUpwards(go.transform.parent.gameObject, buttonString);
+                    sendUpwards(go.transform.parent.gameObject, buttonString, intVal);
                 }
                 else
                 {

@@ -44,7 +44,7 @@ public class Moo_LevelPassed : MooMenu {
 		
 		//unlock next levelbreifing
 		string briefing_string =  "badges_" + (levelCode + 1);
-		PlayerPrefs.SetInt(briefing_string,1);
+		PlayerPrefs.SetInt(briefing_string,Mathf.Max(1,PlayerPrefs.GetInt(briefing_string)));
 
 		
 		int airport1index = AirportManager.startAirport.ID; 

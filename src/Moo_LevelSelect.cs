@@ -40,10 +40,10 @@ public class Moo_LevelSelect : MooMenu {
 			this.buttonPressed("fly");
 		}
 		if (
-			Input.GetKey(KeyCode.LeftArrow) ||
-			Input.GetKey(KeyCode.RightArrow) ||
-			Input.GetKey(KeyCode.UpArrow) ||
-			Input.GetKey(KeyCode.DownArrow)
+			Input.GetKeyDown(KeyCode.LeftArrow) ||
+			Input.GetKeyDown(KeyCode.RightArrow) ||
+			Input.GetKeyDown(KeyCode.UpArrow) ||
+			Input.GetKeyDown(KeyCode.DownArrow)
 			) {
 			this.buttonPressed("newroute");
 		}

@@ -148,7 +148,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		f.stiffness = 200;
 		whee.forwardFriction = f;
 		
-		f = whee.forwardFriction;
+		f = whee.sidewaysFriction;
 		f.stiffness = 200;
 		whee.sidewaysFriction = f;
 		
@@ -434,7 +434,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		}
 		
 		if(projector){
-			projector.transform.eulerAngles = new Vector3( 90, body.transform.rotation.y, 0 );
+			projector.transform.eulerAngles = new Vector3( 90, body.transform.eulerAngles.y, 0 );
 		}
 		
 		
@@ -855,7 +855,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		
 		Vector3 lVelocity = body.transform.InverseTransformDirection(body.velocity);
 		forwardSpeed = lVelocity.z;
-		fallingSpeed = lVelocity.y;
+		fallingSpeed = -lVelocity.y;
 		
         float localSpeed = forwardSpeed;
 		if(localSpeed > maxSpeed) localSpeed = maxSpeed;
@@ -905,7 +905,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		if( wheel_front_left.isGrounded ||
 				wheel_front_right.isGrounded ||
 				wheel_rear_left.isGrounded || 
-				waterWheel_rear_right.isGrounded) {
+				wheel_rear_right.isGrounded) {
 			onGround = true;
 		}
 		

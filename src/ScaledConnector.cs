@@ -28,6 +28,7 @@ public class ScaledConnector : MonoBehaviour {
 			// over.
 			if (fc%10 == 0) {
 				targObject = findClosest(findObject);
+				if (targObject == null) return;
 			}
 			Vector3 p = Camera.main.WorldToScreenPoint(targObject.transform.position);
 			

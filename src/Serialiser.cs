@@ -1,7 +1,8 @@
 /*
  * Stores int, float and string arrays in PlayerPrefs as one key per element, named prefix plus
  * list name plus index, and reads them back by probing those keys. Each serialise call writes
- * every element and then saves PlayerPrefs, even after a null-array warning. Each load rebuilds
+ * every element, deletes the keys that a longer list left above them, and then saves PlayerPrefs,
+ * even after a null-array warning. Each load rebuilds
  * the array up to the highest index it finds. UnitTest round-trips one list of each type and logs
  * the lengths.
  */
@@ -145,6 +146,9 @@ public class Serialiser : MonoBehaviour {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetInt(path, inInts[i]);
 			}
+			for (int i=inInts.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
+				PlayerPrefs.DeleteKey(prefix + inName + i);
+			}
 		} else {
 			warn("Attempt to serialise null int array");
 		}
@@ -157,6 +161,9 @@ public class Serialiser : MonoBehaviour {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetFloat(path, inFloats[i]);
 			}
+			for (int i=inFloats.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
+				PlayerPrefs.DeleteKey(prefix + inName + i);
+			}
 		} else {
 			warn("Attempt to serialise null float array");
 		}
@@ -168,6 +175,9 @@ public class Serialiser : MonoBehaviour {
 			for (int i=0; i<inStrings.Length; i++) {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetString(path, inStrings[i]);
+			}
+			for (int i=inStrings.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
+				PlayerPrefs.DeleteKey(prefix + inName + i);
 			}
 		} else {
 			warn("Attempt to serialise null string array");

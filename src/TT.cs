@@ -30,7 +30,7 @@ public class TT : MonoBehaviour {
         
 		for (int i = s_in.Length - 1, j = 1; i >= 0; i--, j++) {
 			s_out = s_in[i] + s_out;
-			if (j%3 == 0 && i > 0) {
+			if (j%3 == 0 && i > 0 && s_in[i - 1] != '-') {
 				s_out = separator + s_out;
 			}
 		}

@@ -5,12 +5,6 @@ using static FlightTests;
 /// <summary>The rules the flight jobs rest on.</summary>
 public class FlightRuleTests {
 
-	static void PutNearEnd() {
-		Transform end = AirportManager.currentEndPoint.transform;
-		Put(end.position + end.up * 5 + Vector3.up, Vector3.zero, Vector3.zero);
-		Plane.transform.forward = -end.up;
-	}
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -54,21 +48,32 @@ public class FlightRuleTests {
 		Assert.DoesNotContain("PlaneHoop:2", World.Do("show"));
 	}
 
-	/// <summary>A touchdown crashes when the plane was moving toward its own up faster than 0.8 (nose pushed down into the ground); a level sink does not.</summary>
+	/// <summary>A touchdown crashes when the plane was sinking faster than 0.8; a gentle one does not.</summary>
 	[Theory]
-	[InlineData(20, 12, 0, true)]
-	[InlineData(0, 0, -3, false)]
-	public void TouchdownCrashesByFallingSpeed(float pitch, float forward, float down, bool crashes) {
+	[InlineData(0.1f, -3, true)]
+	[InlineData(0.01f, 0, false)]
+	public void TouchdownCrashesByFallingSpeed(float height, float down, bool crashes) {
 		Fly();
 		Transform start = AirportManager.currentStartPoint.transform;
 		Vector3 rest = Plane.transform.position;
 		Put(rest + Vector3.up * 3, start.eulerAngles, Vector3.zero);
 		for (int i = 0; i < 20 && Plane.onGround; i++) World.Do("frames 1");
 		Assert.False(Plane.onGround);
-		Put(rest + Vector3.up * 0.5f, start.eulerAngles + new Vector3(pitch, 0, 0), start.forward * forward + Vector3.up * down);
+		Put(rest + Vector3.up * height, start.eulerAngles, start.forward * 12 + Vector3.up * down);
 		World.Do("frames 30");
 		Assert.True(Plane.onGround);
 		Assert.Equal(crashes, Motorcycle_Controller.hasCrashed);
+	}
+
+	/// <summary>On the ground the other brake pushes against the gear: reverse thrust going forwards, forward thrust in reverse.</summary>
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void OtherBrakePushesAgainstTheGear(bool forwards) {
+		Fly();
+		ControlHandler.gear_forwards = forwards;
+		World.Do("touch btnOtherBrake 0 0 60");
+		Assert.True(forwards ? Plane.enginePercent < 0 : Plane.enginePercent > 0);
 	}
 
 	[Theory]

@@ -26,6 +26,13 @@ public class FlightTests {
 		Put(GameObject.Find(name).transform.position + Vector3.up * up, Plane.transform.eulerAngles, Vector3.zero);
 	}
 
+	/// <summary>Puts the plane at rest on the destination's runway, facing along it.</summary>
+	internal static void PutNearEnd() {
+		Transform end = AirportManager.currentEndPoint.transform;
+		Put(end.position + end.up * 5 + Vector3.up * Plane.transform.position.y, Vector3.zero, Vector3.zero);
+		Plane.transform.forward = -end.up;
+	}
+
 	internal static string Toast { get { return Persistent.self.toast1.text; } }
 
 	[Fact]
@@ -67,9 +74,8 @@ public class FlightTests {
 	[Fact]
 	public void LandingInTheExitAreaBanksTheProfitThenNextGoesToTheShop() {
 		Fly();
-		Transform end = AirportManager.currentEndPoint.transform;
-		Put(end.position + end.up * 5 + Vector3.up, Vector3.zero, Vector3.zero);
-		Plane.transform.forward = -end.up;
+		PlayerPrefs.SetInt("badges_2", 3);   // the next level's badges, earned before
+		PutNearEnd();
 		string s = World.Do("frames 60\nshow");
 		Assert.Equal(LevelScript.STATE_FINISHED, LevelScript.state);
 		Assert.Contains("menu: moo_levelpassed", s);
@@ -77,6 +83,7 @@ public class FlightTests {
 		Assert.Matches("banked\\) \\| info_cash: \\$[\\d,]+", s);
 		Assert.True(UpgradeManager.totalCash > 2000);
 		Assert.Equal(2, PlayerPrefs.GetInt("levelMax"));
+		Assert.Equal(3, PlayerPrefs.GetInt("badges_2"));
 		int shown = AdmobAd.Instance().interstitialsShown;
 		Assert.Contains("menu: moo_shop", World.Do("click next\nframes 30\nshow"));
 		Assert.Equal(shown + 1, AdmobAd.Instance().interstitialsShown);

@@ -77,15 +77,17 @@ public class ServiceTests {
 			AdHandler.showLargeBanner(20);   // a ready large banner is only moved
 			Assert.True(Ad.bannerLoaded && Ad.bannerVisible);
 			Assert.Equal(20, Ad.bannerOffsetX);
-			AdHandler.showAdvert(true);
+			AdHandler.showAdvert(true);   // after a large banner: a standard one is loaded
 			Assert.False(AdHandler.lastWasBig);
+			Assert.Equal(AdmobAd.BannerAdType.Standard, Ad.bannerType);
 			Assert.Equal(AdmobAd.AdLayout.TopCenter, Ad.bannerLayout);
+			AdmobAd.Deliver();
 
 			Persistent.disableAds = true;
 			AdHandler.destroyAdvertAndPreload();
 			AdHandler.showAdvert(true);
 			AdHandler.showLargeBanner(5);
-			Assert.True(Ad.bannerLoaded && Ad.bannerType == AdmobAd.BannerAdType.SmartBanner && Ad.bannerOffsetX == 0);
+			Assert.True(Ad.bannerLoaded && Ad.bannerType == AdmobAd.BannerAdType.Standard && Ad.bannerOffsetX == 0);
 		} finally { AdsBack(); }
 	}
 
@@ -137,6 +139,7 @@ public class ServiceTests {
 			World.Do("click no\nframes 30");
 			GameObject.Find("ias_banner").SendMessage("OnClick");   // the main slot's second ad
 			s = World.Do("show");
+			Assert.Matches("cross-promotion: ias_banner ad com.example.ad[123]\n", s);
 			string main = AdOn(s, "advert");
 			Assert.Matches("urls: https://play.google.com/store/apps/details\\?id=com.example.ad[123]\n", s);
 			Assert.DoesNotContain("id=" + main + "\n", s);
@@ -192,6 +195,8 @@ public class ServiceTests {
 		Assert.Contains("Unit test probably passed", World.Do("call Serialiser.UnitTest"));
 		Assert.Equal(new[] { 9f, 8f, 7f }, Serialiser.loadFloatArray("floatsOne").Take(3));
 		Assert.Equal("zero", Serialiser.loadStringArray("stringsOne")[9]);
+		Serialiser.serialiseIntArray("intsOne", new[] { 1, 2 });   // a shorter list under the same name
+		Assert.Equal(new[] { 1, 2 }, Serialiser.loadIntArray("intsOne"));
 	}
 
 	[Fact]

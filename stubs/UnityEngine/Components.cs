@@ -162,6 +162,7 @@ namespace UnityEngine {
 	public class GUIElement : Behaviour { }
 	public class GUITexture : GUIElement {
 		public Rect pixelInset;
+		public Texture texture;
 		public bool HitTest(Vector3 p) {
 			Vector3 pos = transform.position, s = transform.localScale;
 			float w = Screen.width, h = Screen.height;

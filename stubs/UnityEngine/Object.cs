@@ -172,6 +172,7 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 
 	public class Behaviour : Component {

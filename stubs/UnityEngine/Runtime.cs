@@ -105,6 +105,7 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float v) { store[key] = v; }
 		public static void SetString(string key, string v) { store[key] = v; }
 		public static bool HasKey(string key) { return store.ContainsKey(key); }
+		public static void DeleteKey(string key) { store.Remove(key); }
 		public static void DeleteAll() { store.Clear(); }
 
 		static string Esc(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n"); }
