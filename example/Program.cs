@@ -210,7 +210,12 @@ public static class Program {
 		return string.Join(" ", Active(root).Select(g => g.GetComponent<MooButton>()).Where(b => b != null).Select(b => "[" + b.myString
 			+ (b is MooCheckBox ? (((MooCheckBox)b).myState ? " on" : " off") : "")
 			+ (b is MooUpgradeButton && ((MooUpgradeButton)b).myText ? " " + Plain(((MooUpgradeButton)b).myText.text) : "")
-			+ (b is MooAdvertButton && b.renderer.material.mainTexture ? " ad " + b.renderer.material.mainTexture.name.Split('=').Last() : "") + "]"));
+			+ (b is MooAdvertButton ? Ad(b.renderer) : "") + "]"));
+	}
+
+	/// <summary>" ad " and the ad a cross-promotion texture shows, or nothing when it has none.</summary>
+	static string Ad(Renderer r) {
+		return r.material.mainTexture ? " ad " + r.material.mainTexture.name.Split('=').Last() : "";
 	}
 
 	public static void Show() {
@@ -221,8 +226,7 @@ public static class Program {
 			string texts = Texts(menu.gameObject), buttons = Buttons(menu.gameObject);
 			if (texts != "") say("texts: " + texts);
 			if (buttons != "") say("buttons: " + buttons);
-			string ias = string.Join(" ", Active(menu.gameObject).Where(g => g.GetComponent<IAS_Handler>() && g.renderer.material.mainTexture)
-				.Select(g => g.name + " ad " + g.renderer.material.mainTexture.name.Split('=').Last()));
+			string ias = string.Join(" ", Active(menu.gameObject).Where(g => g.GetComponent<IAS_Handler>() && Ad(g.renderer) != "").Select(g => g.name + Ad(g.renderer)));
 			if (ias != "") say("cross-promotion: " + ias);
 		}
 		if (Moo_VSelect.isShowing && Moo_VSelect.currentPlane) say("preview: " + Moo_VSelect.currentPlane.name);

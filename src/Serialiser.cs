@@ -29,6 +29,12 @@ public class Serialiser : MonoBehaviour {
 	static void warn(string inString) {
 		Debug.LogError("Serialiser - " + inString);
 	}
+
+	static void deleteFrom(string inName, int start) {
+		for (int i=start; PlayerPrefs.HasKey(prefix + inName + i); i++) {
+			PlayerPrefs.DeleteKey(prefix + inName + i);
+		}
+	}
 	
 	
 	public static void UnitTest() {
@@ -146,9 +152,7 @@ public class Serialiser : MonoBehaviour {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetInt(path, inInts[i]);
 			}
-			for (int i=inInts.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
-				PlayerPrefs.DeleteKey(prefix + inName + i);
-			}
+			deleteFrom(inName, inInts.Length);
 		} else {
 			warn("Attempt to serialise null int array");
 		}
@@ -161,9 +165,7 @@ public class Serialiser : MonoBehaviour {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetFloat(path, inFloats[i]);
 			}
-			for (int i=inFloats.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
-				PlayerPrefs.DeleteKey(prefix + inName + i);
-			}
+			deleteFrom(inName, inFloats.Length);
 		} else {
 			warn("Attempt to serialise null float array");
 		}
@@ -176,9 +178,7 @@ public class Serialiser : MonoBehaviour {
 				string path = prefix + inName + i;
 				PlayerPrefs.SetString(path, inStrings[i]);
 			}
-			for (int i=inStrings.Length; PlayerPrefs.HasKey(prefix + inName + i); i++) {
-				PlayerPrefs.DeleteKey(prefix + inName + i);
-			}
+			deleteFrom(inName, inStrings.Length);
 		} else {
 			warn("Attempt to serialise null string array");
 		}
