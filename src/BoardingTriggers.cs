@@ -30,39 +30,39 @@ public class BoardingTriggers : MonoBehaviour {
 	}
 	
 	public void clearBeacons() {
-		foreach(GameObject g in beacons) {
-			g.SetActive(false);
+		foreach(GameObject beacon in beacons) {
+			beacon.SetActive(false);
 		}
 		MeshRadar.removeTarget(this.gameObject);
 	}
 	
 	public void showBeacons() {
-		foreach(GameObject g in beacons) {
-			g.SetActive(true);
+		foreach(GameObject beacon in beacons) {
+			beacon.SetActive(true);
 		}
 	}
 	
-	private void OnTriggerExit(Collider obj) {
+	private void OnTriggerExit(Collider other) {
 		if(isDetectorTrigger) {
-			if(obj.gameObject.tag == "Boarding_1"){
+			if(other.gameObject.tag == "Boarding_1"){
 				LevelScript.inPickupArea=false;
 			}
-			if(obj.gameObject.tag=="Boarding_2") {
+			if(other.gameObject.tag=="Boarding_2") {
 				LevelScript.inExitArea=false;
 			}
 		}
 	}
 	
-	private void OnTriggerEnter(Collider obj) {
+	private void OnTriggerEnter(Collider other) {
 		if(isDetectorTrigger) {
-			if(obj.gameObject.tag == "Boarding_1") {
+			if(other.gameObject.tag == "Boarding_1") {
 				LevelScript.inPickupArea=true;
-				if(LevelScript.pickupTrigger!=obj.gameObject) {
+				if(LevelScript.pickupTrigger!=other.gameObject) {
 					Debug.Log ("duplicate pickup trigger");
 				}
-			} if(obj.gameObject.tag == "Boarding_2") {
+			} if(other.gameObject.tag == "Boarding_2") {
 				LevelScript.inExitArea=true;
-				if(LevelScript.exitTrigger!=obj.gameObject) {
+				if(LevelScript.exitTrigger!=other.gameObject) {
 					Debug.Log ("duplicate exit trigger");
 				}
 			}

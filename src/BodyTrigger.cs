@@ -16,8 +16,8 @@ public class BodyTrigger : MonoBehaviour {
 		}
 	}
 	
-	private void OnTriggerExit(Collider obj) {
-		if(obj.gameObject.tag=="OOBTrigger") {
+	private void OnTriggerExit(Collider other) {
+		if(other.gameObject.tag=="OOBTrigger") {
 			inTriggerCount--;
 			if(inTriggerCount==0) {
 				Motorcycle_Controller.self.outNoFlyZone();
@@ -25,26 +25,26 @@ public class BodyTrigger : MonoBehaviour {
 		}
 	}
 	
-	private void OnTriggerEnter(Collider obj) {
+	private void OnTriggerEnter(Collider other) {
 		//higher executions in betten lines, because Motorcycle_Controller.goodToGo is set false in these events
-		if(obj.gameObject.tag=="Boarding_1") {
+		if(other.gameObject.tag=="Boarding_1") {
 			
-		} else if (obj.gameObject.tag == "Boarding_2") {
+		} else if (other.gameObject.tag == "Boarding_2") {
 			
-		} else if (obj.gameObject.tag == "Passenger") {
+		} else if (other.gameObject.tag == "Passenger") {
 			
-		} else  if(obj.gameObject.tag=="OOBTrigger") {
+		} else  if(other.gameObject.tag=="OOBTrigger") {
 			if(inTriggerCount <= 0) { //> shouldn't ever happen, but oh well
 				Motorcycle_Controller.self.inNoFlyZone();
 			}
 			inTriggerCount++;
-		} else if (obj.gameObject.tag == "IgnorePlane") {
+		} else if (other.gameObject.tag == "IgnorePlane") {
 			//this code is needed for icature/mars as otherwise you fall to your death
-		} else if (obj.gameObject.tag == "HoopTrigger") {
+		} else if (other.gameObject.tag == "HoopTrigger") {
 			if(Motorcycle_Controller.goodToGo) {
-				obj.GetComponent<LoopScript>().planeContact();
+				other.GetComponent<LoopScript>().planeContact();
 			}
-		} else if((obj.gameObject.tag == "Finish")&& Motorcycle_Controller.goodToGo) {
+		} else if((other.gameObject.tag == "Finish")&& Motorcycle_Controller.goodToGo) {
 			
 		} else {
 			//Crash

@@ -313,12 +313,12 @@ public class CameraFollow2D : MonoBehaviour
 		{
 			
 		
-			Vector3 fromObjectToTarget = transform.position - camLookTarget.position;
+			Vector3 fromTargetToCam = transform.position - camLookTarget.position;
 			
 			// Converts the target-to-camera direction into a yaw. With the camera on the target's
 			// -z side, atan2 gives -90, negated 90, minus 90 gives 0, facing +z toward the target.
-			float angle = (Mathf.Atan2(fromObjectToTarget.z, fromObjectToTarget.x) * Mathf.Rad2Deg) * -1f - 90;
-			float xAngleTarg = Mathf.Atan2(fromObjectToTarget.y , fromObjectToTarget.magnitude) * 180f / Mathf.PI; // PITCH
+			float angle = (Mathf.Atan2(fromTargetToCam.z, fromTargetToCam.x) * Mathf.Rad2Deg) * -1f - 90;
+			float xAngleTarg = Mathf.Atan2(fromTargetToCam.y , fromTargetToCam.magnitude) * 180f / Mathf.PI; // PITCH
 			
 			// Keeps the angle within 180 degrees of lerpYaw so easing never takes the long way
 			// round.
@@ -416,16 +416,16 @@ public class CameraFollow2D : MonoBehaviour
 					// With no controller the speed is 1.9. Otherwise it is 3.8 plus 0.4 per unit
 					// of vehicle speed, so 7.8 at speed 10, closing 15.6 percent of the gap per
 					// 0.02 s step.
-					float ctUp = catchupSpeed*0.5f;
+					float catchupRate = catchupSpeed*0.5f;
 					if(Motorcycle_Controller.self!=null)
 					{
 						
-						ctUp = catchupSpeed+(Motorcycle_Controller.self.body.velocity.magnitude*fudgeFactor);
+						catchupRate = catchupSpeed+(Motorcycle_Controller.self.body.velocity.magnitude*fudgeFactor);
 					}
 					
-					Vector3 catchp = (catchupPosition - transform.position) * ctUp * Time.fixedDeltaTime;
+					Vector3 catchupStep = (catchupPosition - transform.position) * catchupRate * Time.fixedDeltaTime;
 					
-					rigidbody.MovePosition(transform.position + catchp);
+					rigidbody.MovePosition(transform.position + catchupStep);
 			}
 		}
 	}

@@ -11,7 +11,7 @@ public class LevelScript : MonoBehaviour
 	public const int STATE_FINISHED = 6;
 	
 	static public LevelScript self;
-	static public int state = 0;
+	static public int state = STATE_STARTING;
 	void Start()
 	{
 		self = this;
@@ -54,7 +54,7 @@ public class LevelScript : MonoBehaviour
 	
 	static public void clearMe()
 	{
-		state = 0;
+		state = STATE_STARTING;
 		inPickupArea = false;
 		lastInPickupArea = false;
 		inExitArea = false;

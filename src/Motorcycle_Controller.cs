@@ -76,9 +76,9 @@ public class Motorcycle_Controller : MonoBehaviour {
 	}
 	
 	public void enableCenterBit() {
-		BoxCollider[] bArray = centerBit.GetComponents<BoxCollider>();
-		foreach(BoxCollider bi in bArray){
-			bi.enabled = true;
+		BoxCollider[] colliders = centerBit.GetComponents<BoxCollider>();
+		foreach(BoxCollider boxCollider in colliders){
+			boxCollider.enabled = true;
 		}
 	}
 	
@@ -143,16 +143,16 @@ public class Motorcycle_Controller : MonoBehaviour {
 		Persistent.halfPause();
 	}
 	
-	void FixFriction(WheelCollider whee) {
-		WheelFrictionCurve f = whee.forwardFriction;
-		f.stiffness = 200;
-		whee.forwardFriction = f;
+	void FixFriction(WheelCollider wheel) {
+		WheelFrictionCurve friction = wheel.forwardFriction;
+		friction.stiffness = 200;
+		wheel.forwardFriction = friction;
 		
-		f = whee.sidewaysFriction;
-		f.stiffness = 200;
-		whee.sidewaysFriction = f;
+		friction = wheel.sidewaysFriction;
+		friction.stiffness = 200;
+		wheel.sidewaysFriction = friction;
 		
-		whee.enabled = false;
+		wheel.enabled = false;
 	}
 	
 	public WheelCollider wheel_front_left;
@@ -599,9 +599,9 @@ public class Motorcycle_Controller : MonoBehaviour {
 			
 			if(goodToGo) {
 				
-				if(LevelScript.state != 1 &&
-						LevelScript.state != 2 &&
-						LevelScript.state != 6 &&
+				if(LevelScript.state != LevelScript.STATE_PINCHING &&
+						LevelScript.state != LevelScript.STATE_TAKEOFF &&
+						LevelScript.state != LevelScript.STATE_FINISHED &&
 						timeAllowed > 0){
 					timeLeft -= (0.025f);
 					if(timeLeft < 0) timeLeft = 0;
@@ -624,11 +624,11 @@ public class Motorcycle_Controller : MonoBehaviour {
 				if(frameCount % 10 == 0 || forceUpdateCounter) { // only test every 10th frame
 					forceUpdateCounter = false;
 					
-					int sanity = LoopScript.highestId+1;
+					int numHoops = LoopScript.highestId+1;
 					int numCollected = LoopScript.numCollectedAnyOrder;
 					
 					string collected = (LoopScript.missed_one_hoop)? TT.red(numCollected.ToString()) : TT.blue(numCollected.ToString());
-					string colorstr = "Waypoints " +collected +"/"+sanity;
+					string colorstr = "Waypoints " +collected +"/"+numHoops;
 					
 					MooHud.setText( colorstr );
 				}
@@ -735,8 +735,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 				}
 				engineTarg *= ControlHandler.throttleAmount;
 			} else {
-				float t = 0.75f * ControlHandler.throttleAmount;
-				engineTarg = 0.25f + t;
+				engineTarg = 0.25f + 0.75f * ControlHandler.throttleAmount;
 				if(ControlHandler.brakeDown) {
 					engineTarg = 0.5f;
 				}
@@ -954,7 +953,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		}
 		
 		if(!Instructor.isBusy){
-			if( LevelScript.state == 0 ){
+			if( LevelScript.state == LevelScript.STATE_STARTING ){
 				CameraFollow2D.self.camPosTarget = camTargPosLeft.transform;
 			} else {
 				if( onGround || timeOffGround < 10 ) {
