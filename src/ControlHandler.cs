@@ -434,39 +434,39 @@ public class ControlHandler : MonoBehaviour
 						vertAmount = Mathf.Abs(joystick.pos.y);
 					}
 
-					float vm = 0.0f;
-					float hm = 0.0f;
+					float vertThresh = 0.0f;
+					float horzThresh = 0.0f;
 					if (tilt_enabled)
 					{
-						if (TiltQuat.self.xPos < -hm)
+						if (TiltQuat.self.xPos < -horzThresh)
 						{
 							leftDown = true;
 						}
-						if (TiltQuat.self.xPos > hm)
+						if (TiltQuat.self.xPos > horzThresh)
 						{
 							rightDown = true;
 						}
-						if (TiltQuat.self.yPos < -vm)
+						if (TiltQuat.self.yPos < -vertThresh)
 						{
 							downDown = true;
 						}
-						if (TiltQuat.self.yPos > vm)
+						if (TiltQuat.self.yPos > vertThresh)
 						{
 							upDown = true;
 						}
-						if (TiltQuat.self.xPos < -hm)
+						if (TiltQuat.self.xPos < -horzThresh)
 						{
 							horzAmount = Mathf.Abs(TiltQuat.self.xPos);
 						}
-						if (TiltQuat.self.xPos > hm)
+						if (TiltQuat.self.xPos > horzThresh)
 						{
 							horzAmount = Mathf.Abs(TiltQuat.self.xPos);
 						}
-						if (TiltQuat.self.yPos < -vm)
+						if (TiltQuat.self.yPos < -vertThresh)
 						{
 							vertAmount = Mathf.Abs(TiltQuat.self.yPos);
 						}
-						if (TiltQuat.self.yPos > vm)
+						if (TiltQuat.self.yPos > vertThresh)
 						{
 							vertAmount = Mathf.Abs(TiltQuat.self.yPos);
 						}

@@ -8,7 +8,7 @@ public class MooClick : MonoBehaviour
 
     public bool runOnGui;
 
-    Collider myTexture;
+    Collider myCollider;
 
     bool initialised;
     int clickTimerMax = 20;
@@ -28,17 +28,17 @@ public class MooClick : MonoBehaviour
     {
         if (!initialised)
         {
-            Collider tempTexture = gameObject.GetComponent<Collider>();
-            if (tempTexture != null)
+            Collider tempCollider = gameObject.GetComponent<Collider>();
+            if (tempCollider != null)
             {
-                initialise(tempTexture);
+                initialise(tempCollider);
             }
         }
     }
 
-    public void initialise(Collider inTexture)
+    public void initialise(Collider inCollider)
     {
-        myTexture = inTexture;
+        myCollider = inCollider;
         initialised = true;
     }
 
@@ -68,7 +68,7 @@ public class MooClick : MonoBehaviour
                     if (Physics.Raycast(ray, out hitInfo, castDist))
                     {
 
-                        if (hitInfo.collider == myTexture)
+                        if (hitInfo.collider == myCollider)
                         {
                             calculateHitInfo(hitInfo);
                             if (!validFingers.Contains(t.fingerId))
@@ -106,7 +106,7 @@ public class MooClick : MonoBehaviour
                 Ray ray = MooCam.cam.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hitInfo, castDist))
                 {
-                    if (hitInfo.collider == myTexture)
+                    if (hitInfo.collider == myCollider)
                     {
                         calculateHitInfo(hitInfo);
                         return true;
@@ -121,7 +121,7 @@ public class MooClick : MonoBehaviour
 
     public bool clicked()
     {
-        if (myTexture == null) return false;
+        if (myCollider == null) return false;
 
         //We wait for the finger to be let up before allowing a button to be pressed: this solves a problem that many buttons on many screens might get triggered if you press on a button that
         //appears on a screen then changes pretty quickly afterwards.
@@ -149,7 +149,7 @@ public class MooClick : MonoBehaviour
 
                     if (Physics.Raycast(touchRay, out hitInfo, castDist))
                     {
-                        if (hitInfo.collider == myTexture)
+                        if (hitInfo.collider == myCollider)
                         {
                             wasAbsentAllFingers = false;
                         }
@@ -181,7 +181,7 @@ public class MooClick : MonoBehaviour
             Ray ray = MooCam.cam.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hitInfo, castDist))
             {
-                if (hitInfo.collider == myTexture)
+                if (hitInfo.collider == myCollider)
                 {
                     if (Input.GetMouseButtonDown(0))
                     {

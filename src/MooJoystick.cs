@@ -71,7 +71,7 @@ public class MooJoystick : MonoBehaviour
     {
     }
 
-    bool cachedValue;
+    bool shakePending;
 
     void Update()
     {
@@ -163,16 +163,16 @@ public class MooJoystick : MonoBehaviour
         if (deltaAcceleration.sqrMagnitude >= shakeDetectionThreshold)
         {
             Debug.Log("Shake event!");
-            cachedValue = true;
+            shakePending = true;
         }
     }
     public bool wasShaken
     {
         get
         {
-            if (cachedValue == true)
+            if (shakePending == true)
             {
-                cachedValue = false;
+                shakePending = false;
                 return true;
             }
             return false;

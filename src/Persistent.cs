@@ -79,20 +79,20 @@ public class Persistent : MonoBehaviour {
         if (!m_created)
         {
 			Debug.Log("Using Storetype "+RootLoader.getStore);
-            GameObject bla = GameObject.Find("GUIText_Loading");
+            GameObject loadingText = GameObject.Find("GUIText_Loading");
 
-            if (bla)
-                Destroy(bla.gameObject);
+            if (loadingText)
+                Destroy(loadingText.gameObject);
 
-            GameObject foo = GameObject.Find("GUITexture_Loading");
+            GameObject loadingTexture = GameObject.Find("GUITexture_Loading");
 
-            if (foo)
-                Destroy(foo.gameObject);
+            if (loadingTexture)
+                Destroy(loadingTexture.gameObject);
 
-            GameObject bar = GameObject.Find("CAM_Loading");
+            GameObject loadingCam = GameObject.Find("CAM_Loading");
 
-            if (bar)
-                Destroy(bar.gameObject);
+            if (loadingCam)
+                Destroy(loadingCam.gameObject);
 
             m_created = true;
 
