@@ -15,9 +15,9 @@ public class Airport : Upgradeable {
 
 		// Airport 3 looks for airport_3_dyn; if that object is absent, the error is logged and
 		// myGameObject stays null.
-		GameObject temp = GameObject.Find("airport_" + inID + "_dyn");
-		if (temp != null) {
-			_myGameObject = temp;
+		GameObject marker = GameObject.Find("airport_" + inID + "_dyn");
+		if (marker != null) {
+			_myGameObject = marker;
 		} else {
 			Debug.LogError("Couldn't find airport marker for airport: " + ToString());
 		}

@@ -106,8 +106,7 @@ public class AirportManager : MonoBehaviour {
 			if(endAirport!=null) {
 				if(startAirport.myGameObject!=null) {
 					if(endAirport.myGameObject!=null) {
-						float ret = (startAirport.myGameObject.transform.position - endAirport.myGameObject.transform.position).magnitude;
-						return ret;
+						return (startAirport.myGameObject.transform.position - endAirport.myGameObject.transform.position).magnitude;
 					} else {
 						Debug.Log("distanceBetweenAirports: second airport has no attached marker");
 					}
@@ -199,7 +198,7 @@ public class AirportManager : MonoBehaviour {
 			bool special_c=false;
 			bool special_d=false;
 			
-			int temp=0;
+			int endSide=0;
 			int N=0;
 			int E=1;
 			int S=2;
@@ -216,157 +215,157 @@ public class AirportManager : MonoBehaviour {
 			
 			if(A==0 ) {
 				//start N
-				if(B==1) { temp=N; }
-				if(B==2) { temp=E; }
-				if(B==3) { temp=S; }
-				if(B==4) { temp=E; }
-				if(B==5) { temp=S; }
+				if(B==1) { endSide=N; }
+				if(B==2) { endSide=E; }
+				if(B==3) { endSide=S; }
+				if(B==4) { endSide=E; }
+				if(B==5) { endSide=S; }
 				if(B==6) { 
-					temp=E;
+					endSide=E;
 					special_c=false; //2007 Special
 				}
 				if(B==7) { 
-					temp=S; 
+					endSide=S; 
 					special_c=true; //1975 Special
 				}
 			}
 			if(A==1 ) {
 				//start E
-				if(B==0) { temp=W; }
-				if(B==2) { temp=E; }
-				if(B==3) { temp=S; }
-				if(B==4) { temp=E; }
-				if(B==5) { temp=S; }
+				if(B==0) { endSide=W; }
+				if(B==2) { endSide=E; }
+				if(B==3) { endSide=S; }
+				if(B==4) { endSide=E; }
+				if(B==5) { endSide=S; }
 				if(B==6) { 
-					temp=E; 
+					endSide=E; 
 					special_c=true; //2007 Special
 				}
 				if(B==7) { 
-					temp=W; //1975 Special
+					endSide=W; //1975 Special
 				}
 			}
 			if(A==2 ) {
 				//start S
 				if(B==0) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; //Done for colour clash on beginning of track
 				}
 				if(B==1) { 
-					temp=N; //BRISTOL_BRADFORD Ensure the plane always travels to the left of the screen for this one.
+					endSide=N; //BRISTOL_BRADFORD Ensure the plane always travels to the left of the screen for this one.
 					use_alternate_start_point=true; 
 				}
 				if(B==3) { 
-					temp=S; 
+					endSide=S; 
 					use_alternate_start_point=true; 
 				}
 				if(B==4) { 
-					temp=S; 
+					endSide=S; 
 				}
 				if(B==5) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; //done to save the long trek over the world, look out for the loop at the end
 				}
 				if(B==6) { 
-					temp=N; 
+					endSide=N; 
 				}
 				if(B==7) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; 
 				}
 			}
 			if(A==3 ) {
 				//start W
-				if(B==0) { temp=W; }
-				if(B==1) { temp=N; }
-				if(B==2) { temp=E; }
-				if(B==4) { temp=E; }
+				if(B==0) { endSide=W; }
+				if(B==1) { endSide=N; }
+				if(B==2) { endSide=E; }
+				if(B==4) { endSide=E; }
 				if(B==5) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=false; //not sure if this is needed, but put in just in case it's a weird trail over-detection issue
 				}
 				if(B==6) { 
-					temp=E; 
+					endSide=E; 
 				}
 				if(B==7) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; 
 				}
 			}
 			if(A==4 ) {
 				//start S (special A - normal starting point)
-				if(B==0) { temp=W; }
-				if(B==1) { temp=N; }
+				if(B==0) { endSide=W; }
+				if(B==1) { endSide=N; }
 				if(B==2) { 
-					temp=W; 
+					endSide=W; 
 					special_c=true; //2007 Special
 				}
 				if(B==3) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; 
 				}
-				if(B==5) { temp=W; }
+				if(B==5) { endSide=W; }
 				if(B==6) { 
-					temp=N; 
+					endSide=N; 
 					special_c=true; //2007 Special
 				}
-				if(B==7) { temp=W; }
+				if(B==7) { endSide=W; }
 			}
 			if(A==5 ) {
 				//start S (special B)
 				if(B==0) { 
-					temp=W; 
+					endSide=W; 
 					special_d=true; 
 				}
 				if(B==1) { 
-					temp=N; 
+					endSide=N; 
 					special_d=true; 
 				}
 				if(B==2) { 
-					temp=E; 
+					endSide=E; 
 					use_alternate_start_point=true; 
 				}
 				if(B==3) { 
-					temp=S; 
+					endSide=S; 
 					use_alternate_start_point=true; 
 				}
 				if(B==4) { 
-					temp=E; 
+					endSide=E; 
 					use_alternate_start_point=true; 
 				}
 				if(B==6) { 
-					temp=E; 
+					endSide=E; 
 					use_alternate_start_point=true; 
 				}
 				if(B==7) { 
-					temp=W; 
+					endSide=W; 
 					special_c=true; 
 				}
 			}
 			if(A==6 ) {
 				//start S (special C - Shanghai - needs a lot of takeoff space)
-				if(B==0) { temp=W; }
+				if(B==0) { endSide=W; }
 				if(B==1) { 
-					temp=W; 
+					endSide=W; 
 					use_alternate_start_point=true; 
 				}
-				if(B==2) { temp=W; }
-				if(B==3) { temp=W; }
-				if(B==4) { temp=S; }
-				if(B==5) { temp=W; }
-				if(B==7) { temp=W; }
+				if(B==2) { endSide=W; }
+				if(B==3) { endSide=W; }
+				if(B==4) { endSide=S; }
+				if(B==5) { endSide=W; }
+				if(B==7) { endSide=W; }
 			}
 			if(A==7 ) {
 				//start S (special D)
-				if(B==0) { temp=W; }
-				if(B==1) { temp=N; }
-				if(B==2) { temp=E; }
-				if(B==3) { temp=E; }
-				if(B==4) { temp=E; }
+				if(B==0) { endSide=W; }
+				if(B==1) { endSide=N; }
+				if(B==2) { endSide=E; }
+				if(B==3) { endSide=E; }
+				if(B==4) { endSide=E; }
 				if(B==5) { 
-					temp=N; 
+					endSide=N; 
 					use_alternate_start_point=true; 
 				}
-				if(B==6) { temp=E; }							
+				if(B==6) { endSide=E; }							
 			}
 			
 			if(special_d) {
@@ -379,14 +378,14 @@ public class AirportManager : MonoBehaviour {
 				currentStartPoint=GameObject.Find ("start_"+A.ToString()+"_a");
 			}
 			
-			currentEndPoint=GameObject.Find ("end_"+B.ToString()+endToString(temp));
+			currentEndPoint=GameObject.Find ("end_"+B.ToString()+endToString(endSide));
 			
 			if(currentStartPoint==null) {
 				Debug.LogError("AirportManager can't find startpoint. ID "+A+" alt "+use_alternate_start_point);
 			}
 			
 			if(currentEndPoint==null){
-				Debug.LogError ("AirportManager can't find endPoint. ID "+B+" alt "+temp);
+				Debug.LogError ("AirportManager can't find endPoint. ID "+B+" alt "+endSide);
 			}
 			
 			startAirport=airportFromID(A);
@@ -536,9 +535,9 @@ public class AirportManager : MonoBehaviour {
 		if(total >-1) {
 			int A=Mathf.FloorToInt((UnityEngine.Random.value*(total+1))); //1/air count chance of being min
 			
-			Airport temp=airports[A];
-			Debug.Log ("returning airport "+temp.ToString());
-			return temp;
+			Airport airport=airports[A];
+			Debug.Log ("returning airport "+airport.ToString());
+			return airport;
 
 		} else {
 			Debug.Log ("No airports unlocked, returning null");

@@ -61,9 +61,9 @@ public class DayNightManager : MonoBehaviour
 					{
 						if (nextStrikeTime == -1)
 						{
-							float tt = 20;
-							tt += Random.value * 20.0f;
-							nextStrikeTime = Time.time + tt;
+							float delay = 20;
+							delay += Random.value * 20.0f;
+							nextStrikeTime = Time.time + delay;
 						}
 						if (Time.time > nextStrikeTime)
 						{
