@@ -116,7 +116,7 @@ public class BriefReader : MonoBehaviour
 		
 		float limit = 35f;
 		
-		int co = 0;
+		int lineBreaks = 0;
 		
 		for(int i=0; i<words.Length; i++)
 		{
@@ -138,7 +138,7 @@ public class BriefReader : MonoBehaviour
 			{
 				newtext = newtext.Substring(0, newtext.Length - s.Length);
 				newtext = newtext + "\n" + s;
-				co++;
+				lineBreaks++;
 				block.text = newtext;
 			}
 		}

@@ -71,9 +71,7 @@ public class MooAdvertButton : MooButton
                 if (IAS_Manager.Instance.GetAdTexture(adID, isBackScreen) != null)
                 {
                     url = IAS_Manager.Instance.GetAdURL(adID, isBackScreen);
-                    Texture output = IAS_Manager.Instance.GetAdTexture(adID,isBackScreen);
-
-                    setTexture(output);
+                    setTexture(IAS_Manager.Instance.GetAdTexture(adID,isBackScreen));
 
 
                 }

@@ -36,9 +36,8 @@ public class MooCamPosHorz : MonoBehaviour
                 {
                     updatePos(_width, _height);
                 }
-                float tempRat = (_width * 3 / 4f) / ((float)_height);
-                float tempVal = transform.localPosition.x / tempRat;
-                horzVal = tempVal;
+                float tempRat = (_width * 3 / 4f) / _height;
+                horzVal = transform.localPosition.x / tempRat;
             }
 
             if (noScaling == false)
@@ -62,14 +61,13 @@ public class MooCamPosHorz : MonoBehaviour
     {
         if (noScaling)
         {
-            float tempMul = ((float)screenWidth * 3f / 4f) / (float)screenHeight;
-            Vector3 tempPos = new Vector3(horzVal * tempMul, transform.localPosition.y, transform.localPosition.z);
-            transform.localPosition = tempPos;
+            float tempMul = (screenWidth * 3f / 4f) / screenHeight;
+            transform.localPosition = new Vector3(horzVal * tempMul, transform.localPosition.y, transform.localPosition.z);
         }
 
         if (noScaling == false)
         {
-            float tempMul = ((float)screenWidth * 3f / 4f) / (float)screenHeight;
+            float tempMul = (screenWidth * 3f / 4f) / screenHeight;
             float tempWidth = (edgeNegX + edgePosX) * 0.5f;
             float yDist = transform.localPosition.y;
 
@@ -78,9 +76,8 @@ public class MooCamPosHorz : MonoBehaviour
                 yDist = (edgeNegY + edgePosY) * 0.5f;
             }
 
-            Vector3 tempPos = new Vector3(tempWidth * tempMul, yDist, transform.localPosition.z);
-            transform.localPosition = tempPos;
-            float tempWidthScale = (((float)edgePosX - (float)edgeNegX) * tempMul);
+            transform.localPosition = new Vector3(tempWidth * tempMul, yDist, transform.localPosition.z);
+            float tempWidthScale = ((edgePosX - edgeNegX) * tempMul);
 
             float tempHeight = transform.localScale.y;
             if (includeVertical)
@@ -95,9 +92,7 @@ public class MooCamPosHorz : MonoBehaviour
     {
         if (frameCount > -1 && Application.isPlaying)
         {
-            int tWid = Screen.width;
-            int tHei = Screen.height;
-            updatePos(tWid, tHei);
+            updatePos(Screen.width, Screen.height);
         }
         frameCount++;
     }

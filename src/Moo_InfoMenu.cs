@@ -101,13 +101,13 @@ public class Moo_InfoMenu : MooMenu {
 			UpgradeManager.totalCash -= sourceUpgradeable.cost;
 			sourceUpgradeable.setUnlocked(true);
 			int newPrice = UpgradeManager.pricePerCustomer;
-			string txt = "Bonus " + TT.blue("$" + newPrice.ToString()) + " per passenger.";
+			string message = "Bonus " + TT.blue("$" + newPrice.ToString()) + " per passenger.";
 
 			if(sourceUpgradeable is Airplane){
-				txt += "\n\n You can now also carry " + TT.blue((sourceUpgradeable as Airplane).capacity.ToString()) + " passengers";
+				message += "\n\n You can now also carry " + TT.blue((sourceUpgradeable as Airplane).capacity.ToString()) + " passengers";
 			}
 			
-			MooManager.self.messageBoxOK("New Prices!", txt, messageBoxComplete);
+			MooManager.self.messageBoxOK("New Prices!", message, messageBoxComplete);
 		}
 		
 	}

@@ -77,9 +77,9 @@ public class Moo_LevelPassed : MooMenu {
 		
 		}
 		
-		int kmDis = Mathf.FloorToInt(AirportManager.last_flight_distance);
+		int metres = Mathf.FloorToInt(AirportManager.last_flight_distance);
 		
-		string col1text = "Distance: " + blue(kmDis + "m");
+		string col1text = "Distance: " + blue(metres + "m");
 		col1text +=  "\n =Price: " + bluePrice(dest_price) + "(+" + bluePrice(pricePer) + ")";
 		
 		string col2text = "Capacity; " + grey("x") + blue(passengerCap.ToString());

@@ -155,11 +155,11 @@ public class Moo_LevelSelect : MooMenu {
 			
 			int metres = Mathf.FloorToInt(last_disance);
 			
-            string leftRow = "Distance: " + b(metres + "m");
-            string rightRow = "Ticket:" + bp(price) + "(+" + bp(upgr) + ")";
+            string leftRow = "Distance: " + blue(metres + "m");
+            string rightRow = "Ticket:" + bluePrice(price) + "(+" + bluePrice(upgr) + ")";
             
-            leftRow += "\nCapacity; " + c("x")+ b(cap.ToString());
-            rightRow += "\n Total Profit: " + bp(tot);
+            leftRow += "\nCapacity; " + grey("x")+ blue(cap.ToString());
+            rightRow += "\n Total Profit: " + bluePrice(tot);
 			
 			column_left.text = leftRow;
 			column_right.text = rightRow;
@@ -172,15 +172,15 @@ public class Moo_LevelSelect : MooMenu {
         }
 	}
 	
-	string b(string inString) {
+	string blue(string inString) {
 		return TT.blue(inString);
 	}
 	
-	string bp(int inVal) {
-		return b("$" + TT.price(inVal));
+	string bluePrice(int inVal) {
+		return blue("$" + TT.price(inVal));
 	}
 	
-	string c(string inString) {
+	string grey(string inString) {
 		return TT.grey(inString);
 	}
 #endregion

@@ -95,20 +95,17 @@ public class Moo_Shop : MooMenu {
 	}
 	#endregion
 	
-	public bool applyButton(MooUpgradeButton[] buttonList, Upgradeable obj, int index) {
-		bool isUnlocked = obj.unlocked;
-		bool couldUnlock = !isUnlocked && obj.isPreviousUnlocked();
+	public bool applyButton(MooUpgradeButton[] buttonList, Upgradeable upgradeable, int index) {
+		bool isUnlocked = upgradeable.unlocked;
+		bool couldUnlock = !isUnlocked && upgradeable.isPreviousUnlocked();
 		
-		bool canAfford = UpgradeManager.totalCash >= obj.cost;
-		
-		int hike = obj.hike;
-		int cost = obj.cost;
+		bool canAfford = UpgradeManager.totalCash >= upgradeable.cost;
 		
 		buttonList[index].setAvailable(couldUnlock,
 										 canAfford,
 										 isUnlocked,
-				                         hike,
-										 cost);
+				                         upgradeable.hike,
+										 upgradeable.cost);
 		return isUnlocked;
 	}
 	
@@ -120,9 +117,9 @@ public class Moo_Shop : MooMenu {
 		totalFare.text = headerText_cash;
 		pricePer.text = headerText_pricePer;
 		
-        string text1 = "Unlock new " + TT.blue("routes")+" and " + TT.blue("aircraft") + ".\n";
-        text1 += "Every upgrade allows you to \ncharge more " + TT.blue("$") + " per customer ";
-		title1.text = text1;
+        string titleText = "Unlock new " + TT.blue("routes")+" and " + TT.blue("aircraft") + ".\n";
+        titleText += "Every upgrade allows you to \ncharge more " + TT.blue("$") + " per customer ";
+		title1.text = titleText;
 
 		int numAirportsUnlocked = 0;
 		int numAirplanesUnlocked = 0;

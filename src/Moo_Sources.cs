@@ -15,8 +15,7 @@ public class Moo_Sources : MonoBehaviour {
 
 	public MooSubText button_font_source;
 	public static GameObject copyItem(GameObject go) {
-        GameObject ins = (GameObject)Instantiate(go);
-		return ins;
+        return (GameObject)Instantiate(go);
 	}
 	
 	private static Moo_Sources _self;

@@ -102,15 +102,15 @@ public class Moo_VSelect : MooMenu {
 		if (!isPlaneAvailable) {
 			//Display the cost
 			int cost = AirportManager.airplaneFromId(m_selectedPlane).cost;
-			bool avail = cost <= UpgradeManager.totalCash;
+			bool canAfford = cost <= UpgradeManager.totalCash;
 			string costStr = TT.red("$") + TT.red(TT.price(cost));
-			if (avail) {
+			if (canAfford) {
 				costStr = TT.blue("$") + TT.blue(TT.price(cost));
 			}
 			txt_unavailable.text = costStr;
-			txt_cash.text = bp(UpgradeManager.totalCash);
+			txt_cash.text = bluePrice(UpgradeManager.totalCash);
 		} else {
-			txt_cash.text = TT.red(bp(UpgradeManager.totalCash));
+			txt_cash.text = TT.red(bluePrice(UpgradeManager.totalCash));
 		}
 
 		txt_name.text = AirportManager.selectedAirplane.title;
@@ -161,12 +161,12 @@ public class Moo_VSelect : MooMenu {
 
 	#region MooManager Stuff
 
-	string b(string inString) {
+	string blue(string inString) {
 		return TT.blue(inString);
 	}
 	
-	string bp(int inVal) {
-		return b(TT.blue("$") +TT.price(inVal));
+	string bluePrice(int inVal) {
+		return blue(TT.blue("$") +TT.price(inVal));
 	}
 	
 	bool isPlaneAvailable { get {
@@ -250,14 +250,14 @@ public class Moo_VSelect : MooMenu {
                     buttonPressed("play");
                 }
                 else {
-                    Upgradeable obj = AirportManager.airplaneFromId(selectedPlane);
-                    bool canAfford = UpgradeManager.totalCash >= obj.cost;
+                    Upgradeable airplane = AirportManager.airplaneFromId(selectedPlane);
+                    bool canAfford = UpgradeManager.totalCash >= airplane.cost;
                     if (canAfford) {
-                        UpgradeManager.totalCash -= obj.cost;
-                        obj.setUnlocked(true);
+                        UpgradeManager.totalCash -= airplane.cost;
+                        airplane.setUnlocked(true);
                         
-                        int val = UpgradeManager.pricePerCustomer;
-                        MooManager.self.messageBoxOK("New Prices!", "You now earn an extra " + TT.blue("$" + val.ToString()) + "\nper passenger on every flight", messageBoxComplete);
+                        int newPrice = UpgradeManager.pricePerCustomer;
+                        MooManager.self.messageBoxOK("New Prices!", "You now earn an extra " + TT.blue("$" + newPrice.ToString()) + "\nper passenger on every flight", messageBoxComplete);
                     }
                     else {
                         Moo_Shop.open_this_plane_automatically = selectedPlane;

@@ -39,32 +39,32 @@ public class TT : MonoBehaviour {
 	}
 	
 	public static string formatLargeCurrency(int inVal) {
-		string r = price(inVal);
+		string formatted = price(inVal);
 		
 		string separator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyGroupSeparator;
 		string decimalsep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
         
 		
-        string[] splits = r.Split(separator[0]);
+        string[] splits = formatted.Split(separator[0]);
 		if (splits.Length > 1) {
-			string rs = splits[0];
+			string shortened = splits[0];
 			if (splits[1][0].ToString() != "0") {
-				rs += decimalsep + splits[1][0];
+				shortened += decimalsep + splits[1][0];
 			}
-			string code = "bazillions";
+			string suffix = "bazillions";
 			switch(splits.Length) {
-				case 2: code = "k"; break;
-				case 3: code = "m"; break;
-				case 4: code = "b"; break;
-				case 5: code = "t"; break;
-				case 6: code = "q"; break;
+				case 2: suffix = "k"; break;
+				case 3: suffix = "m"; break;
+				case 4: suffix = "b"; break;
+				case 5: suffix = "t"; break;
+				case 6: suffix = "q"; break;
 				default: break;
 			}
-			rs += code;
-			return rs;
+			shortened += suffix;
+			return shortened;
 		}
 		
-		return r;
+		return formatted;
 	}
 	
 	public static void testNumberFormat() {
