@@ -6,15 +6,15 @@ public class Blinky : MonoBehaviour {
 	public int modulus=60;
 	public int modOver=5;
 	
-	private MeshRenderer bubbles;
-	private bool lastBubbleFun;
+	private MeshRenderer meshRenderer;
+	private bool lastVisible;
 	
 	private int lastLev=-1;
 	private bool rEnabled=true;
 	
 	// Use this for initialization
 	public void Start () {
-		bubbles=GetComponent<MeshRenderer>();
+		meshRenderer=GetComponent<MeshRenderer>();
 	}
 	
 	// Update is called once per frame
@@ -24,19 +24,19 @@ public class Blinky : MonoBehaviour {
 				if(lastLev != LevelManager.currentLevelID) { //turned off if level changes
 					rEnabled=(DeleteTestStuff.current.dayNight!=1)?true:false;
 					if(!rEnabled) {
-						bubbles.enabled=false;
+						meshRenderer.enabled=false;
 					}
 				}
 				frameCount++;
 				if(rEnabled) {
-				    bool bubbleFun=false;  //really weird flashing thing
+				    bool visible=false;  //really weird flashing thing
 					if(frameCount % modulus <modOver) {
-						bubbleFun=true;
+						visible=true;
 					}
-					if(bubbleFun != lastBubbleFun) { //only execute if there has been a change
-						bubbles.enabled=bubbleFun;
+					if(visible != lastVisible) { //only execute if there has been a change
+						meshRenderer.enabled=visible;
 					}
-					lastBubbleFun=bubbleFun;
+					lastVisible=visible;
 					lastLev=LevelManager.currentLevelID;
 				}
 			}

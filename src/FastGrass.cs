@@ -85,32 +85,32 @@ public class FastGrass : MonoBehaviour
 		if (Motorcycle_Controller.self != null && Motorcycle_Controller.goodToGo || Moo_VSelect.isShowing)
 		{
 			// Squared distances are compared, so the 240-unit radius needs no square root.
-			float num = 240f * 240f;
-			bool flag = false;
+			float maxSqrDistance = 240f * 240f;
+			bool isClose = false;
 			float sqrMagnitude = (CameraFollow2D.self.transform.position - base.transform.position).sqrMagnitude;
 			if (Motorcycle_Controller.goodToGo)
 			{
 				sqrMagnitude = (Motorcycle_Controller.self.transform.position - base.transform.position).sqrMagnitude;
 			}
-			if (sqrMagnitude < num)
+			if (sqrMagnitude < maxSqrDistance)
 			{
-				flag = true;
+				isClose = true;
 			}
 			else
 			{
-				flag = false;
+				isClose = false;
 			}
-			if (_renderer.enabled != flag)
+			if (_renderer.enabled != isClose)
 			{
-				_renderer.enabled = flag;
+				_renderer.enabled = isClose;
 			}
 			// Runs only after the one-time placement in Update, and rebuilds the texture
 			// rectangles when the renderer has none.
-			if (flag && !_canInitialise && _renderer.uvTiles.Length == 0)
+			if (isClose && !_canInitialise && _renderer.uvTiles.Length == 0)
 			{
 				updateOffsets();
 			}
-			lastClose = flag;
+			lastClose = isClose;
 		}
 	}
 
@@ -123,12 +123,12 @@ public class FastGrass : MonoBehaviour
 
 	private void updateOffsets()
 	{
-		Rect[] array = new Rect[_particles.Length];
+		Rect[] uvTiles = new Rect[_particles.Length];
 		for (int i = 0; i < _particles.Length; i++)
 		{
-			array[i] = new Rect(offsetX, offsetY, sizeX, sizeY);
+			uvTiles[i] = new Rect(offsetX, offsetY, sizeX, sizeY);
 		}
-		_renderer.uvTiles = array;
+		_renderer.uvTiles = uvTiles;
 	}
 
 	private void Update()
@@ -150,15 +150,15 @@ public class FastGrass : MonoBehaviour
 				// Size ranges from one to one and a half times m_GrassSize, and the quad is lifted
 				// by half its size so its lower edge sits at the stored height. With m_GrassSize
 				// 0.5, size falls between 0.5 and 0.75 and the lift between 0.25 and 0.375.
-				float num = m_GrassSize + Random.value * m_GrassSize * 0.5f;
-				float num2 = num * 0.5f;
+				float size = m_GrassSize + Random.value * m_GrassSize * 0.5f;
+				float lift = size * 0.5f;
 				if (noRandom)
 				{
-					num = m_GrassSize + m_GrassSize * 0.5f;
-					num2 = 0f;
+					size = m_GrassSize + m_GrassSize * 0.5f;
+					lift = 0f;
 				}
-				_particles[i].size = num;
-				_particles[i].position = new Vector3(xPos, yPos + num2, zPos);
+				_particles[i].size = size;
+				_particles[i].position = new Vector3(xPos, yPos + lift, zPos);
 				if (m_UseLocalPosition)
 				{
 					_particles[i].position += base.transform.position;

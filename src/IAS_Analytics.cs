@@ -9,79 +9,79 @@ using UnityEngine;
 
 public class IAS_Analytics
 {
-	private string SWH;
+	private string screenResolution;
 
-	private string DID;
+	private string clientID;
 
-	private string PID;
+	private string trackingID;
 
-	private string BID;
+	private string bundleID;
 
-	private string AVR;
+	private string appVersion;
 
-	private string SLA;
+	private string language;
 
 	public IAS_Analytics()
 	{
-		SWH = Screen.width + "x" + Screen.height;
-		DID = string.Empty;
-		PID = WWW.EscapeURL("UA-00000000-0");
-		BID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
-		AVR = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
-		SLA = Application.systemLanguage.ToString().ToLower();
+		screenResolution = Screen.width + "x" + Screen.height;
+		clientID = string.Empty;
+		trackingID = WWW.EscapeURL("UA-00000000-0");
+		bundleID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
+		appVersion = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
+		language = Application.systemLanguage.ToString().ToLower();
 	}
 
 	/// <summary>
-	/// C, A, L and V become the event category, action, label and value; each string is URL-escaped
+	/// category, action, label and value become the event category, action, label and value; each string is URL-escaped
 	/// so spaces or ampersands cannot split the query.
 	/// </summary>
-	public void LogEvent(string C, string A, string L = null, int V = 0)
+	public void LogEvent(string category, string action, string label = null, int value = 0)
 	{
-		C = WWW.EscapeURL(C);
-		A = WWW.EscapeURL(A);
-		L = WWW.EscapeURL(L);
-		string text = string.Empty;
-		text += "http://www.google-analytics.com/collect?v=1";
-		text = text + "&ul=" + SLA;
-		text += "&t=event";
-		text = text + "&sr=" + SWH;
+		category = WWW.EscapeURL(category);
+		action = WWW.EscapeURL(action);
+		label = WWW.EscapeURL(label);
+		string url = string.Empty;
+		url += "http://www.google-analytics.com/collect?v=1";
+		url = url + "&ul=" + language;
+		url += "&t=event";
+		url = url + "&sr=" + screenResolution;
 		// The bundle ID serves as both the app name and the app ID.
-		text = text + "&an=" + BID;
-		text = text + "&tid=" + PID;
-		text = text + "&aid=" + BID;
-		text = text + "&cid=" + DID;
-		text += "&_u=.sB";
-		text = text + "&av=" + AVR;
-		text += "&_v=ma1b3";
-		text = text + "&ec=" + C;
-		text = text + "&ea=" + A;
-		text = text + "&ev=" + V;
-		text = text + "&el=" + L;
-		text += "&qt=2500";
-		text += "&z=185";
-		IAS_Manager.Instance.ProcessRequest(text);
+		url = url + "&an=" + bundleID;
+		url = url + "&tid=" + trackingID;
+		url = url + "&aid=" + bundleID;
+		url = url + "&cid=" + clientID;
+		url += "&_u=.sB";
+		url = url + "&av=" + appVersion;
+		url += "&_v=ma1b3";
+		url = url + "&ec=" + category;
+		url = url + "&ea=" + action;
+		url = url + "&ev=" + value;
+		url = url + "&el=" + label;
+		url += "&qt=2500";
+		url += "&z=185";
+		IAS_Manager.Instance.ProcessRequest(url);
 	}
 
-	public void LogError(string D, bool F = false)
+	public void LogError(string description, bool fatal = false)
 	{
-		D = WWW.EscapeURL(D);
-		string text = string.Empty;
-		text += "http://www.google-analytics.com/collect?v=1";
-		text = text + "&ul=" + SLA;
-		text += "&t=exception";
-		text = text + "&sr=" + SWH;
-		text = text + "&an=" + BID;
-		text = text + "&tid=" + PID;
-		text = text + "&aid=" + BID;
-		text = text + "&cid=" + DID;
-		text += "&_u=.sB";
-		text = text + "&av=" + AVR;
-		text += "&_v=ma1b3";
-		text = text + "&exd=" + D;
+		description = WWW.EscapeURL(description);
+		string url = string.Empty;
+		url += "http://www.google-analytics.com/collect?v=1";
+		url = url + "&ul=" + language;
+		url += "&t=exception";
+		url = url + "&sr=" + screenResolution;
+		url = url + "&an=" + bundleID;
+		url = url + "&tid=" + trackingID;
+		url = url + "&aid=" + bundleID;
+		url = url + "&cid=" + clientID;
+		url += "&_u=.sB";
+		url = url + "&av=" + appVersion;
+		url += "&_v=ma1b3";
+		url = url + "&exd=" + description;
 		// exf is 1 when the error is fatal, otherwise 0.
-		text = text + "&exf=" + (F ? 1 : 0);
-		text += "&qt=2500";
-		text += "&z=185";
-		IAS_Manager.Instance.ProcessRequest(text);
+		url = url + "&exf=" + (fatal ? 1 : 0);
+		url += "&qt=2500";
+		url += "&z=185";
+		IAS_Manager.Instance.ProcessRequest(url);
 	}
 }

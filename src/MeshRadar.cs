@@ -99,9 +99,9 @@ public class MeshRadar : MonoBehaviour
 				
 				
 					Vector2 targetRot = new Vector2(targetList[i].transform.position.x, targetList[i].transform.position.z) - planePos;
-					float angle2 = Mathf.Atan2(targetRot.y, targetRot.x); 
+					float angle = Mathf.Atan2(targetRot.y, targetRot.x); 
 				
-					texes[i].transform.localEulerAngles = new Vector3(0, 0, angle2 * Mathf.Rad2Deg - 90);
+					texes[i].transform.localEulerAngles = new Vector3(0, 0, angle * Mathf.Rad2Deg - 90);
 				
 				}
 			}	

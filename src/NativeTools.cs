@@ -85,15 +85,15 @@ public class NativeTools  {
 				return;
 			}
 			AndroidJavaObject  activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaClass  toastie = new AndroidJavaClass("android.widget.Toast");
-			AndroidJavaObject stringie = new AndroidJavaObject("java.lang.String",inString);
-			AndroidJavaRunnable testThread = () => {
-				AndroidJavaObject  gobbie = toastie.CallStatic<AndroidJavaObject>("makeText",activity,stringie,0);
-				gobbie.Call("show");
+			AndroidJavaClass  toastClass = new AndroidJavaClass("android.widget.Toast");
+			AndroidJavaObject message = new AndroidJavaObject("java.lang.String",inString);
+			AndroidJavaRunnable showToast = () => {
+				AndroidJavaObject  toast = toastClass.CallStatic<AndroidJavaObject>("makeText",activity,message,0);
+				toast.Call("show");
 				
 			};
 			 
-			activity.Call("runOnUiThread", testThread);
+			activity.Call("runOnUiThread", showToast);
 
 		}
 
@@ -101,12 +101,12 @@ public class NativeTools  {
 
 			AndroidJavaObject  activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 
-			AndroidJavaRunnable testThread = () => {
+			AndroidJavaRunnable showPicker = () => {
 
 				AndroidJavaObject picker = new AndroidJavaObject("android.app.DatePickerDialog", activity, new DateCallback(), selectedDate.Year, selectedDate.Month - 1, selectedDate.Day);
 				picker.Call("show");
 			};
-				activity.Call("runOnUiThread", testThread);
+				activity.Call("runOnUiThread", showPicker);
 
 		}
 				

@@ -133,8 +133,7 @@ public class PoolManager : MonoBehaviour {
 	                    }
 	                    else
 	                    {
-	                        GameObject blu = pooledObjects[index][0].gameObject;
-	                        g = (GameObject)Instantiate(blu);
+	                        g = (GameObject)Instantiate(pooledObjects[index][0]);
 	                    }
 	                    if(g != null){
 		                    g.name = g.name.Replace("_POOL","").Replace("(Clone)","").Replace("_REPOOL","");
@@ -174,22 +173,20 @@ public class PoolManager : MonoBehaviour {
 		if(!disableMe)
 	    	return (GameObject)Instantiate(Resources.Load(inString, (typeof(GameObject))));
 		else{
-			GameObject disabledObject = new GameObject("PoolManager is Disabled");
-			return disabledObject;
+			return new GameObject("PoolManager is Disabled");
 		}
 	}
     public static void killGameObject(GameObject inObj, bool childrenOnly = false)
     {
         if (inObj != null)
         {
-            string foobar = inObj.name.Replace("_POOL", "").Replace("(Clone)", "").Replace("_REPOOL", "");
-            int index = pooledNames.IndexOf(foobar);
+            string poolName = inObj.name.Replace("_POOL", "").Replace("(Clone)", "").Replace("_REPOOL", "");
+            int index = pooledNames.IndexOf(poolName);
             if (index > -1)
             {
                 if (pooledObjects[index].IndexOf(inObj) == -1)
                 {
-                    int pooledObjectsCount = pooledObjects[index].Count;
-                    if (pooledObjectsCount < poolMax)
+                    if (pooledObjects[index].Count < poolMax)
                     {
                         pooledObjects[index].Add(inObj);
                         inObj.SetActive(false);

@@ -21,21 +21,21 @@ public class ScaledConnector : MonoBehaviour {
 		myMover = GetComponent<MooCamPosHorz>();
 	}
 
-	private int fc = 0;
+	private int frameCount = 0;
 	void Update () {
 		if (targObject != null) {
 			// Searches again every 10 frames so that a nearer marker with the same name can take
 			// over.
-			if (fc%10 == 0) {
+			if (frameCount%10 == 0) {
 				targObject = findClosest(findObject);
 				if (targObject == null) return;
 			}
-			Vector3 p = Camera.main.WorldToScreenPoint(targObject.transform.position);
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(targObject.transform.position);
 			
 			// Example: a marker at pixel 1440 of 1920 gives x 0.25, so the box spans 0.25 to 0.35,
 			// or 0.15 to 0.25 when flipped; at x 0.45 the clamp below moves it to 0.4 to 0.5.
-			float x = p.x/Camera.main.pixelWidth - 0.5f;
-			float y = p.y/Camera.main.pixelHeight;
+			float x = screenPos.x/Camera.main.pixelWidth - 0.5f;
+			float y = screenPos.y/Camera.main.pixelHeight;
 			
 			float negX = x;
 			float posX = x + targWidth;
@@ -74,7 +74,7 @@ public class ScaledConnector : MonoBehaviour {
 		} else {
 			targObject = findClosest(findObject);
 		}
-		fc++;
+		frameCount++;
 	}
 
 

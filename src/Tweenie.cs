@@ -71,9 +71,7 @@ public class Tweenie : MonoBehaviour {
 				
 				float pos = Mathf.Cos(counter*Mathf.PI/180f);
 				
-				float g = pos * initialDistance;
-				
-				outPos = endPos - g;
+				outPos = endPos - pos * initialDistance;
 				
 				if(instant) {
 					outPos = endPos;
